@@ -1,0 +1,1 @@
+create table Users (UserName text primary key, Psd text not null);

@@ -1,0 +1,25 @@
+using System;
+using System.Configuration;
+using System.Web.Security;
+using System.Web.UI.WebControls;
+using sysBLL;
+
+public class Login : System.Web.UI.Page
+{
+    protected TextBox TxbName;
+    protected TextBox TxbPsd;
+
+    protected void BtnLogin_Click(object sender, EventArgs e)
+    {
+        User usr = new User(ConfigurationManager.ConnectionStrings["SysBase"].ConnectionString);
+
+        if (usr.loginuser(TxbName.Text, TxbPsd.Text) > 0)
+        {
+            FormsAuthentication.RedirectFromLoginPage(TxbName.Text, false);
+        }
+        else
+        {
+            ClientScript.RegisterStartupScript(this.GetType(), "", "<script>alert('用户名或密码不正确！')</script>");
+        }
+    }
+}
