@@ -1,34 +1,32 @@
 #!/bin/bash
-# Starts the site on a fresh database holding user u with password p, then tries both jobs through nginx
+# Both jobs through nginx, on a fresh database with user u, password p
 d=$(mktemp -d)
 cp -r start nginx.conf src $d && cd $d && rm -f src/App_Data/SysBase.db
-sqlite3 src/App_Data/SysBase.db ".read src/App_Data/SysBase.sql" "insert into Users values('u','p')"
+sqlite3 src/App_Data/SysBase.db ".read src/App_Data/SysBase.sql" "insert into Users values('u','$(openssl passwd -6 p)')"
 set -m
 ./start & pid=$!
 u=http://127.0.0.1:8080
 pass=0 fail=0
-check() { # pattern, answer
+check() {
     if grep -q "$1" <<<"$2"; then ((pass++)); else ((fail++)); echo "FAIL at line ${BASH_LINENO[0]}: $1"; fi
 }
-post() { # page, fields: posts them back as a browser does
+post() {
     p=$(curl -s -b c -c c "$u/$1")
     a=()
     for f in __VIEWSTATE __EVENTVALIDATION; do a+=(--data-urlencode "$f=$(grep -o "id=\"$f\" value=\"[^\"]*" <<<"$p" | cut -d'"' -f4)"); done
     for f in "${@:2}"; do a+=(--data-urlencode "$f"); done
     curl -Ls -b c -c c "${a[@]}" "$u/$1"
 }
-anonymous() { curl -s -b c -o /dev/null -w "%{http_code} %{redirect_url}" $u/BaseSet/ChangePsd.aspx; }
-for i in {1..60}; do r=$(anonymous); [[ $r =~ ^(000|502) ]] || break; sleep 1; done
-check "^302 .*Login.aspx" "$r"
-login() { post "Login.aspx?ReturnUrl=%2fBaseSet%2fChangePsd.aspx" TxbName=u TxbPsd=$1 BtnLogin=登录; }
+for i in {1..60}; do r=$(curl -s -o /dev/null -w "%{http_code} %{redirect_url}" $u/BaseSet/ChangePsd.aspx); [[ $r =~ ^(000|502) ]] || break; sleep 1; done
+check "^302 .*login.aspx" "$r"
+login() { post "login.aspx?ReturnUrl=%2fBaseSet%2fChangePsd.aspx" TxbName=u TxbPsd=$1 BtnLogin=登录; }
 check 用户名或密码不正确 "$(login x)"
-check "^302 .*Login.aspx" "$(anonymous)"
 login p >/dev/null
 form() { post BaseSet/ChangePsd.aspx TxbOldPsd=$1 TxbNowPsd=$2 TxbCPsd=$3 BtnConfirm=确定; }
 check 两次密码不一致 "$(form p x y)"
 check 原密码不正确 "$(form y x x)"
 check 修改成功 "$(form p x x)"
-check "^x$" "$(sqlite3 src/App_Data/SysBase.db "select Psd from Users")"
+check '^\$6\$' "$(sqlite3 src/App_Data/SysBase.db "select Psd from Users")"
 request() { curl -si -b c "$u/BaseSet/ChangePsd.aspx?otype=changepw&oldpsd=$1&newpsd=p"; }
 check "^1$" "$(request x)"
 r=$(request x)

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using Mono.Data.Sqlite;
 
 namespace sysBLL
@@ -14,12 +15,13 @@ namespace sysBLL
 
         public int loginuser(string uName, string psd)
         {
-            return Convert.ToInt32(Run("select count(*) from Users where UserName=@n and Psd=@p", uName, psd));
+            string hash = Run("select Psd from Users where UserName=@n", uName, null) + "";
+            return Crypt(psd, hash) == hash ? 1 : 0;
         }
 
         public void SetUserPsd(string uName, string psd)
         {
-            Run("update Users set Psd=@p where UserName=@n", uName, psd);
+            Run("update Users set Psd=@p where UserName=@n", uName, Crypt(psd, "$6$" + Guid.NewGuid().ToString("N")));
         }
 
         private object Run(string sql, string uName, string psd)
@@ -33,5 +35,15 @@ namespace sysBLL
                 return cmd.ExecuteScalar();
             }
         }
+
+        // crypt(3) reuses one buffer, hence the lock
+        private static string Crypt(string psd, string salt)
+        {
+            lock (typeof(User))
+                return Marshal.PtrToStringAnsi(crypt(psd, salt));
+        }
+
+        [DllImport("libcrypt.so.1")]
+        private static extern IntPtr crypt(string key, string salt);
     }
 }

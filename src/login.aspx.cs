@@ -1,14 +1,10 @@
 using System;
 using System.Configuration;
 using System.Web.Security;
-using System.Web.UI.WebControls;
 using sysBLL;
 
-public class Login : System.Web.UI.Page
+public partial class Login : System.Web.UI.Page
 {
-    protected TextBox TxbName;
-    protected TextBox TxbPsd;
-
     protected void BtnLogin_Click(object sender, EventArgs e)
     {
         User usr = new User(ConfigurationManager.ConnectionStrings["SysBase"].ConnectionString);

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Src="Login.aspx.cs" Inherits="Login" %>
+<%@ Page Language="C#" CodeFile="login.aspx.cs" Inherits="Login" %>
 <form id="form1" runat="server">
 用户名：<asp:TextBox ID="TxbName" runat="server" />
 密码：<asp:TextBox ID="TxbPsd" runat="server" TextMode="Password" />
