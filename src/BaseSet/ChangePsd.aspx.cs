@@ -52,7 +52,7 @@ public class BaseSet_ChangePsd : System.Web.UI.Page
 
         User usr = new User(ConfigurationManager.ConnectionStrings["SysBase"].ConnectionString);
 
-        int isLogin = usr.loginuser(uName, oldPsd); ;
+        int isLogin = usr.loginuser(uName, oldPsd);
 
         if (isLogin > 0)
         {
@@ -88,7 +88,7 @@ public class BaseSet_ChangePsd : System.Web.UI.Page
 
         User usr = new User(ConfigurationManager.ConnectionStrings["SysBase"].ConnectionString);
 
-        int isLogin = usr.loginuser(uName, oldpassword); ;
+        int isLogin = usr.loginuser(uName, oldpassword);
         string msg;
         if (isLogin > 0)
         {
