@@ -80,15 +80,13 @@ public class BaseSet_ChangePsd : System.Web.UI.Page
 
     private string  changepw(string oldPsd, string newPsd)
     {
-        string oldpassword = oldPsd;
-
         string uName = HttpContext.Current.User.Identity.Name;
 
 
 
         User usr = new User(ConfigurationManager.ConnectionStrings["SysBase"].ConnectionString);
 
-        int isLogin = usr.loginuser(uName, oldpassword);
+        int isLogin = usr.loginuser(uName, oldPsd);
         string msg;
         if (isLogin > 0)
         {
