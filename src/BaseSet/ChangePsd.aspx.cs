@@ -20,7 +20,7 @@ public class BaseSet_ChangePsd : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (Request["otype"] != null && Request["otype"].ToString() == "changepw")
+        if (Request["otype"] == "changepw")
         {
             string oldpsd = Request["oldpsd"].ToString();
             string newpsd = Request["newpsd"].ToString();
