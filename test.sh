@@ -22,7 +22,7 @@ check "^302 .*login.aspx" "$r"
 login() { post "login.aspx?ReturnUrl=%2fBaseSet%2fChangePsd.aspx" TxbName=u TxbPsd=$1 BtnLogin=登录; }
 check 用户名或密码不正确 "$(login x)"
 login p >/dev/null
-form() { post BaseSet/ChangePsd.aspx TxbOldPsd=$1 TxbNowPsd=$2 TxbCPsd=$3 BtnConfirm=确定; }
+form() { post BaseSet/ChangePsd.aspx TxbOldPsd=$1 TxbNewPsd=$2 TxbCPsd=$3 BtnConfirm=确定; }
 check 两次密码不一致 "$(form p x y)"
 check 原密码不正确 "$(form y x x)"
 check 修改成功 "$(form p x x)"

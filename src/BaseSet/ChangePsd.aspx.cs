@@ -11,7 +11,7 @@ using sysBLL;
 public class BaseSet_ChangePsd : System.Web.UI.Page
 {
     protected TextBox TxbOldPsd;
-    protected TextBox TxbNowPsd;
+    protected TextBox TxbNewPsd;
     protected RequiredFieldValidator RequiredFieldValidator2;
     protected TextBox TxbCPsd;
     protected RequiredFieldValidator RequiredFieldValidator3;
@@ -34,7 +34,7 @@ public class BaseSet_ChangePsd : System.Web.UI.Page
     protected void BtnConfirm_Click(object sender, EventArgs e)
     {
 
-        string newPsd = TxbNowPsd.Text;
+        string newPsd = TxbNewPsd.Text;
 
         string cPsd = TxbCPsd.Text;
 
